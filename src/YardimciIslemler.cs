@@ -203,12 +203,12 @@ namespace VeriVegaBaglanti
             // the end.
             if (nereyeTamamla == "başa")
             {
-                // The insert index always works out to 0, so each pass prepends. The loop runs
+                // Each pass inserts at index 0, so it prepends. The loop runs
                 // kacaTamamla minus the original length times, e.g. ("42", 5, "0", "başa") gives
                 // "00042". A multi-character neIleTamamla makes the result longer than
                 // kacaTamamla.
                 for (int i = neyiTamamla.Length; i < kacaTamamla; i++)
-                    neyiTamamla = neyiTamamla.Insert((i - neyiTamamla.Length), neIleTamamla);
+                    neyiTamamla = neyiTamamla.Insert(0, neIleTamamla);
             }
             else
             {
