@@ -82,7 +82,8 @@ namespace VeriVegaBaglanti
                 if (command.Connection.State != ConnectionState.Open)
                 {
                     command.Connection.Open();
-                    sonuc = command.ExecuteScalar().ToString();
+                    // No row gives null, which Convert turns into "".
+                    sonuc = Convert.ToString(command.ExecuteScalar());
                 }
             }
             catch (System.Data.SqlClient.SqlException se)

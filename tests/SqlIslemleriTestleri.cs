@@ -39,6 +39,7 @@ public class SqlIslemleriTestleri : IDisposable
         Assert.Equal(new object[] { 35L, "İzmir", DBNull.Value }, dt.Rows[1].ItemArray);
 
         Assert.Equal("2", SqlIslemleri.TekVeriOku("SELECT COUNT(*) FROM Sehir"));
+        Assert.Equal("", SqlIslemleri.TekVeriOku("SELECT Ad FROM Sehir WHERE Id = 0"));
     }
 
     [Fact]
