@@ -107,8 +107,11 @@ namespace VeriVegaBaglanti
                     mailMesajı.Attachments.Add(ek);
                 }
             }
-            // Sends synchronously; SMTP errors reach the caller unhandled.
-            smtpClient.Send(mailMesajı);
+            // Sends synchronously; SMTP errors reach the caller unhandled. The message, its
+            // attachments (their open files) and the client are disposed either way.
+            using (smtpClient)
+            using (mailMesajı)
+                smtpClient.Send(mailMesajı);
 
         }
 
