@@ -60,7 +60,7 @@ namespace VeriVegaBaglanti
                 // Fill opens and closes the connection itself.
                 da.Fill(dt);
             }
-            catch (System.Data.SqlClient.SqlException se)
+            catch (SqlException se)
             {
                 throw se;
             }
@@ -86,7 +86,7 @@ namespace VeriVegaBaglanti
                     sonuc = Convert.ToString(command.ExecuteScalar());
                 }
             }
-            catch (System.Data.SqlClient.SqlException se)
+            catch (SqlException se)
             {
                 throw se;
             }
