@@ -85,11 +85,11 @@ namespace VeriVegaBaglanti
             //gönderenin kim olduğu veriliyor
             MailAddress siteAdresi = new MailAddress(p_from);
             //alıcı kim
-            MailAddress adresToo = new MailAddress(p_to);
+            MailAddress aliciAdresi = new MailAddress(p_to);
 
             // The message carries exactly one sender and one recipient; p_to must be a single
             // valid address or MailAddress throws.
-            MailMessage mailMesajı = new MailMessage(siteAdresi, adresToo);
+            MailMessage mailMesajı = new MailMessage(siteAdresi, aliciAdresi);
             mailMesajı.Subject = subject;
             mailMesajı.Body = body;
             //mesaj gövdesi html formatında mı
