@@ -31,8 +31,7 @@ namespace VeriVegaBaglanti
                     connectionString = satirlar[i].Replace("Provider=SQLOLEDB.1;", "");
                 }
             }
-            SqlConnection connection = new SqlConnection(connectionString);
-            return connection;
+            return new SqlConnection(connectionString);
         }
 
         /// <summary>
@@ -43,8 +42,7 @@ namespace VeriVegaBaglanti
         private static SqlCommand CommandOlustur(string sorgu)
         {
             // Every command gets a new connection of its own; callers never share one.
-            SqlCommand command = new SqlCommand(sorgu, ConnectionOlustur());
-            return command;
+            return new SqlCommand(sorgu, ConnectionOlustur());
         }
 
         /// <summary>

@@ -122,8 +122,7 @@ namespace VeriVegaBaglanti
         public static string GenerateRandomCode()
         {
             // Returned as text because the code may start with zeros, e.g. "00731942".
-            var s = GetRandomString(8, "0123456789");
-            return s;
+            return GetRandomString(8, "0123456789");
         }
 
         /// <summary>
@@ -188,8 +187,7 @@ namespace VeriVegaBaglanti
             byte[] dataMd5 = Encoding.Default.GetBytes(sifrelenecekIfade);
             byte[] sonuc = md5.ComputeHash(dataMd5);
             // Gives 16 bytes as upper-case hex pairs joined by hyphens, a 47-character string.
-            string sifrelenmisIfade = BitConverter.ToString(sonuc);
-            return sifrelenmisIfade;
+            return BitConverter.ToString(sonuc);
         }
 
         /// <summary>
